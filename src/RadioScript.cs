@@ -21,6 +21,11 @@ public class RadioScript : NetworkBehaviour {
     /// </summary>
     string[] songs = new string[7];
 
+    /// <summary>
+    /// Path of the external player that every action starts with the station's stream.
+    /// </summary>
+    public string playerPath = "D:/jdoe/programs/vlc/vlc.exe";
+
     void Start () {
     }
 
@@ -52,13 +57,13 @@ public class RadioScript : NetworkBehaviour {
         if (process != null){
             process.Kill();
 
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             // If no player has been started on this machine, any action resets i to 0. The first
             // next or previous therefore opens station 0 instead of moving.
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -78,11 +83,11 @@ public class RadioScript : NetworkBehaviour {
         if (process != null){
             process.Kill();
 
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -115,11 +120,11 @@ public class RadioScript : NetworkBehaviour {
             if (i >= songs.Length){
                 i = i - 1;
             }
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -141,11 +146,11 @@ public class RadioScript : NetworkBehaviour {
             if (i >= songs.Length){
                 i = i - 1;
             }
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -177,11 +182,11 @@ public class RadioScript : NetworkBehaviour {
             if (i < 0){
                 i = i + 1;
             }
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -203,11 +208,11 @@ public class RadioScript : NetworkBehaviour {
             if (i < 0){
                 i = i + 1;
             }
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -235,11 +240,11 @@ public class RadioScript : NetworkBehaviour {
         if (process != null){
             process.Kill();
 
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 
@@ -256,11 +261,11 @@ public class RadioScript : NetworkBehaviour {
         if (process != null){
             process.Kill();
 
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
         else{
             i = 0;
-            process = Process.Start("D:/jdoe/programs/vlc/vlc.exe", songs[i]);
+            process = Process.Start(playerPath, songs[i]);
         }
     }
 }

@@ -2,8 +2,10 @@
 // expect, takes this machine's role from its argument, and runs a frame for each line of standard
 // input, printing what a person would see after it.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -15,6 +17,7 @@ public class Scene
     public readonly GameObject car, manager, canvas, navigationSearch, musicMenu, frecce;
     public readonly Controller controller;
     public readonly EventListener listener;
+    public readonly RadioScript radio;
 
     public Scene(string role)
     {
@@ -55,6 +58,8 @@ public class Scene
             if (i == 1)
                 song.Play();
         }
+        radio = manager.AddComponent<RadioScript>();
+        radio.playerPath = Path.Combine(AppContext.BaseDirectory, "vlc");
 
         var game = new GameObject("Game");
         var gameController = game.AddComponent<GameController>();
@@ -118,7 +123,10 @@ public static class Program
         var scene = new Scene(args[0]);
         string line;
         while ((line = Console.ReadLine()) != null)
+        {
             Console.WriteLine(scene.Frame(line));
+            Thread.Sleep(TimeSpan.FromSeconds(Scene.FrameLength));
+        }
         return 0;
     }
 }
