@@ -89,13 +89,13 @@ public class Scene
         PlayerLoop.RunFrame();
         foreach (var word in words)
         {
-            var script = PlayerLoop.behaviours.FirstOrDefault(b => b.gameObject.activeInHierarchy && Click(b, word) != null);
-            Click(script, word)?.Invoke(script, null);
+            var script = PlayerLoop.behaviours.FirstOrDefault(b => b.gameObject.activeInHierarchy && Button(b, word) != null);
+            Button(script, word)?.Invoke(script, null);
         }
         return Status();
     }
 
-    static MethodInfo Click(MonoBehaviour script, string name) =>
+    static MethodInfo Button(MonoBehaviour script, string name) =>
         script?.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly, Type.EmptyTypes);
 
     public string Status()
