@@ -89,14 +89,15 @@ public class Scene
         PlayerLoop.RunFrame();
         foreach (var word in words)
         {
-            var script = PlayerLoop.behaviours.FirstOrDefault(b => b.gameObject.activeInHierarchy && Button(b, word) != null);
-            Button(script, word)?.Invoke(script, null);
+            var (script, button) = PlayerLoop.behaviours.Where(b => b.gameObject.activeInHierarchy)
+                .Select(b => (b, Button(b, word))).FirstOrDefault(c => c.Item2 != null);
+            button?.Invoke(script, null);
         }
         return Status();
     }
 
     static MethodInfo Button(MonoBehaviour script, string name) =>
-        script?.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly, Type.EmptyTypes);
+        script.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly, Type.EmptyTypes);
 
     public string Status()
     {

@@ -12,22 +12,26 @@ public class CarTests
     public static Scene Run(string role, params string[] lines)
     {
         var scene = new Scene(role);
-        foreach (var line in lines)
-            scene.Frame(line);
+        Frames(scene, lines);
         return scene;
     }
 
-    static string[] Frames(int count, string line) => Enumerable.Repeat(line, count).ToArray();
+    public static void Frames(Scene scene, params string[] lines)
+    {
+        foreach (var line in lines)
+            scene.Frame(line);
+    }
+
+    static string[] Repeat(int count, string line) => Enumerable.Repeat(line, count).ToArray();
 
     [Fact]
     public void DriveClampsAccelerationTurnsAndMovesAlongTheHeading()
     {
-        var scene = Run("server", Frames(30, "up"));
+        var scene = Run("server", Repeat(30, "up"));
         Assert.Equal(1f, scene.controller.acceleration);
 
         // 50 degrees a second at 0.02 s a frame: 90 frames turn the car a quarter right.
-        foreach (var line in Frames(90, "right"))
-            scene.Frame(line);
+        Frames(scene, Repeat(90, "right"));
         var before = scene.car.transform.position;
         scene.Frame("");
         var after = scene.car.transform.position;
@@ -37,8 +41,7 @@ public class CarTests
 
         scene.Frame("left");
         Assert.Equal(89f, scene.car.transform.heading, 3);
-        foreach (var line in Frames(50, "down"))
-            scene.Frame(line);
+        Frames(scene, Repeat(50, "down"));
         Assert.Equal(-1f, scene.controller.acceleration);
     }
 
@@ -48,17 +51,15 @@ public class CarTests
         var log = new StringWriter();
         var output = Console.Out;
         Console.SetOut(log);
-        var scene = Run("server", Frames(25, "up"));
+        var scene = Run("server", Repeat(25, "up"));
         Assert.Equal("50", scene.controller.speedInfo.text);
         Assert.Equal("2200", scene.controller.rpmInfo.text);
         Assert.Equal(20, log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Length);
 
-        foreach (var line in Frames(31, "down"))
-            scene.Frame(line);
+        Frames(scene, Repeat(31, "down"));
         Assert.Equal("25", scene.controller.speedInfo.text);
         Assert.Equal("1100", scene.controller.rpmInfo.text);
-        foreach (var line in Frames(20, "down"))
-            scene.Frame(line);
+        Frames(scene, Repeat(20, "down"));
         Assert.Equal("50", scene.controller.speedInfo.text);
         Assert.Equal("2200", scene.controller.rpmInfo.text);
         Console.SetOut(output);

@@ -8,21 +8,15 @@ public class DashboardTests
     static int[] Greys(Scene scene) =>
         Enumerable.Range(0, scene.listener.buttonList.Length).Where(i => scene.listener.buttonList[i].color == Color.grey).ToArray();
 
-    static void Frames(Scene scene, params string[] lines)
-    {
-        foreach (var line in lines)
-            scene.Frame(line);
-    }
-
     [Fact]
     public void WAndSMoveTheHighlightBetweenButtonOneAndTheLast()
     {
         var scene = CarTests.Run("client", "s");
         Assert.Equal(new[] { 1 }, Greys(scene));
         Assert.Equal(Color.black, scene.listener.buttonList[0].color);
-        Frames(scene, "s", "s", "s");
+        CarTests.Frames(scene, "s", "s", "s");
         Assert.Equal(new[] { 3 }, Greys(scene));
-        Frames(scene, "w", "w", "w");
+        CarTests.Frames(scene, "w", "w", "w");
         Assert.Equal(new[] { 1 }, Greys(scene));
     }
 
@@ -33,7 +27,7 @@ public class DashboardTests
         Assert.True(scene.navigationSearch.activeSelf);
         scene.Frame("NavigationMenuPressed");
         Assert.False(scene.navigationSearch.activeSelf);
-        Frames(scene, "s", "a");
+        CarTests.Frames(scene, "s", "a");
         Assert.False(scene.navigationSearch.activeSelf);
         Assert.False(scene.musicMenu.activeSelf);
     }
@@ -52,7 +46,7 @@ public class DashboardTests
     {
         var scene = CarTests.Run("client", "PlayNextSong");
         Assert.Equal(new[] { false, true, false }, scene.listener.songs.Select(s => s.isPlaying));
-        Frames(scene, "PlayNextSong", "PlayNextSong");
+        CarTests.Frames(scene, "PlayNextSong", "PlayNextSong");
         Assert.Equal(new[] { false, false, true }, scene.listener.songs.Select(s => s.isPlaying));
     }
 
