@@ -41,7 +41,8 @@ public GameObject frecce;
     private void Update()
     {
         // The host runs the ClientRpc on every client including itself, while a client sends a
-        // Command that runs on the server, so both machines apply the change.
+        // Command that the server passes on as the same ClientRpc, so every machine applies the
+        // change.
         if (Input.GetKeyDown("w"))
         {
             if (isServer)
@@ -106,15 +107,7 @@ public GameObject frecce;
     [Command]
      void CmdMoveToNextButton()
 {
-    buttonList[selectedButton].color = Color.black;
-    selectedButton--;
-    if (selectedButton < 1)
-    {
-        selectedButton++;
-        buttonList[selectedButton].color = Color.grey;
-    }
-    else
-        buttonList[selectedButton].color = Color.grey;
+    RpcMoveToNextButton();
 }
 
     [ClientRpc]
@@ -134,15 +127,7 @@ public GameObject frecce;
         [Command]
     void CmdMoveToPreviousButton()
     {
-        buttonList[selectedButton].color = Color.black;
-        selectedButton++;
-        if (selectedButton >= buttonList.Length)
-        {
-            selectedButton--;
-            buttonList[selectedButton].color = Color.grey;
-        }
-        else
-            buttonList[selectedButton].color = Color.grey;
+        RpcMoveToPreviousButton();
     }
 
     public void NavigationMenuPressed()
@@ -180,16 +165,7 @@ public GameObject frecce;
     public void CmdNavigationMenuPressed()
     {
         Debug.Log("navigation menu has been pressed in server");
-        if (!navigationSearchIsEnabled)
-        {
-            navigationSearch.SetActive(true);
-            navigationSearchIsEnabled = true;
-        }
-        else
-        {
-            navigationSearch.SetActive(false);
-            navigationSearchIsEnabled = false;
-        }
+        RpcNavigationMenuPressed();
     }
 
     // music
@@ -242,7 +218,7 @@ public GameObject frecce;
     [Command]
     private void CmdMusicMenuPressedON()
     {
-        musicMenu.SetActive(true);
+        RpcMusicMenuPressedON();
     }
 
 
@@ -257,7 +233,7 @@ public GameObject frecce;
     [Command]
     private void CmdMusicMenuPressedOFF()
     {
-        musicMenu.SetActive(false);
+        RpcMusicMenuPressedOFF();
     }
 
 
@@ -329,8 +305,7 @@ public GameObject frecce;
     [Command]
     public void CmdQuattroFrecceON()
     {
-        frecce.SetActive(true);
-        frecce.GetComponent<AudioSource>().mute = false;
+        RpcQuattroFrecceON();
     }
     [ClientRpc]
     public void RpcQuattroFrecceOFF()
@@ -342,8 +317,7 @@ public GameObject frecce;
     [Command]
     public void CmdQuattroFrecceOFF()
     {
-        frecce.SetActive(false);
-        frecce.GetComponent<AudioSource>().mute = true;
+        RpcQuattroFrecceOFF();
     }
 
 

@@ -55,7 +55,8 @@ public class RadioScript : NetworkBehaviour {
         // The previous player is killed before a new one starts, so each machine runs at most one
         // player instance launched from here.
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             process = Process.Start(playerPath, songs[i]);
         }
@@ -81,7 +82,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "http://radiocapital-lh.akamaihd.net/i/RadioCapital_Live_1@196312/master.m3u8";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             process = Process.Start(playerPath, songs[i]);
         }
@@ -111,7 +113,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "http://radiocapital-lh.akamaihd.net/i/RadioCapital_Live_1@196312/master.m3u8";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             i++;
 
@@ -139,7 +142,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "http://radiocapital-lh.akamaihd.net/i/RadioCapital_Live_1@196312/master.m3u8";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             i++;
 
@@ -174,7 +178,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "http://radiocapital-lh.akamaihd.net/i/RadioCapital_Live_1@196312/master.m3u8";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             i--;
 
@@ -201,7 +206,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "http://radiocapital-lh.akamaihd.net/i/RadioCapital_Live_1@196312/master.m3u8";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             i--;
 
@@ -238,7 +244,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             process = Process.Start(playerPath, songs[i]);
         }
@@ -259,7 +266,8 @@ public class RadioScript : NetworkBehaviour {
         songs[6] = "";
 
         if (process != null){
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
 
             process = Process.Start(playerPath, songs[i]);
         }
