@@ -15,7 +15,7 @@ public class EventListener : NetworkBehaviour{
     private bool musicON;
     public GameObject navigationSearch;
     private bool navigationSearchIsEnabled;
-    private bool f;
+    private bool frecceON;
 public GameObject frecce;
     public Image frecceImg;
 
@@ -256,10 +256,10 @@ public GameObject frecce;
     } 
     public void QuattroFrecce()
     {
-        if (!f)
+        if (!frecceON)
         {
             
-                f = true;
+                frecceON = true;
                 Debug.Log("frecce ON");
                 // The indicator colour changes only on the pressing machine; the Rpc and Command
                 // calls change only the frecce object and its sound.
@@ -275,11 +275,11 @@ public GameObject frecce;
             
         }
         else
-        if (f)
+        if (frecceON)
         {
             
                 Debug.Log("frecce OFF");
-                f = false;
+                frecceON = false;
                 frecceImg.GetComponent<Image>().color = Color.white;
                 if (isServer)
                 {
