@@ -263,7 +263,7 @@ public GameObject frecce;
                 Debug.Log("frecce ON");
                 // The indicator colour changes only on the pressing machine; the Rpc and Command
                 // calls change only the frecce object and its sound.
-                frecceImg.GetComponent<Image>().color = Color.red;
+                frecceImg.color = Color.red;
                 if (isServer)
                 {
                     RpcQuattroFrecceON();
@@ -280,7 +280,7 @@ public GameObject frecce;
             
                 Debug.Log("frecce OFF");
                 frecceON = false;
-                frecceImg.GetComponent<Image>().color = Color.white;
+                frecceImg.color = Color.white;
                 if (isServer)
                 {
                     RpcQuattroFrecceOFF();
