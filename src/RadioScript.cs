@@ -8,7 +8,7 @@ public class RadioScript : NetworkBehaviour {
     /// Handle to the external player started from this component. It is null until the first action
     /// on this machine.
     /// </summary>
-    System.Diagnostics.Process process;
+    Process process;
     /// <summary>
     /// Index into songs, kept separately on each machine. It has no [SyncVar], so machines stay on
     /// the same station only while each receives the same sequence of calls.
